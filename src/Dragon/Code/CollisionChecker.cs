@@ -49,7 +49,7 @@ namespace Dragon.Code
 
                 for (int i = 0; i < hit.contacts.Length; i++)
                 {
-                    if (hit.contacts[0].thisCollider.tag == "Plane")
+                    if (hit.contacts[i].thisCollider.tag == "Plane")
                     {
                         // Only an impact faster than CrashSpeed counts as a crash. Each crash
                         // contact spawns an explosion parented to the plane so it moves with it.
