@@ -243,6 +243,7 @@ namespace UnityEngine
         static void Frame()
         {
             now += FrameMs;
+            AsyncOperation loaded = null;
             if (loads.Count > 0)
             {
                 var (level, op) = loads.Dequeue();
@@ -250,7 +251,7 @@ namespace UnityEngine
                 Application.loadedLevel = level;
                 BuildScene(level);
                 AwakeNew();
-                op.isDone = true;
+                loaded = op;
             }
             foreach (var c in live.ToList().SelectMany(g => g.components.ToList()))
             {
@@ -263,6 +264,8 @@ namespace UnityEngine
                 if (!c.destroyed && c.gameObject.activeSelf) Call(c, "Update");
             }
             foreach (var r in routines.ToList()) if (r.ready()) Step(r);
+            // What waits for the load goes on in the next frame.
+            if (loaded != null) loaded.isDone = true;
         }
 
         internal static void AwakeNew()
