@@ -109,7 +109,7 @@ namespace UnityEngine
 
     public class Collider : Component { }
 
-    public enum PlayMode { StopSameLayer, StopAll }
+    public enum PlayMode { StopAll }
 
     public class Animation : Component
     {
