@@ -304,6 +304,7 @@ public  class Game_System_Logic : MonoBehaviour
 		}
 		else
 		{
+			UnlockedMission = 1;
 			PlayerPrefs.SetInt("UnlockedMission",1);	
 		}
         // This unlocks everything in memory only, but a later Save will store Max_Missions.
@@ -385,23 +386,25 @@ public  class Game_System_Logic : MonoBehaviour
 		}
 		else
 		{
+			// The flag is used once, so a later mission can go on to the next one again.
+			ReachedLastMission = false;
 			LoadMainMenu();
 		}
    }
    
    	/// <summary>
 	/// Increments the current mission number.
-	/// must account for +1 from the mainmenu scene number at 0
+	/// past the last mission it stays at the last one and the main menu follows
 	/// </summary>
 	private void IncrementCurrentMissionNumber()
 	{
 		CurrentMission++;
-        // With MissionIndex 2, the cap is 22, and ReachedLastMission is set once CurrentMission
+        // The cap is one past Max_Missions, and ReachedLastMission is set once CurrentMission
         // reaches it.
-        int MaxPlusMainmenu = 20 + MissionIndex;
+        int MaxPlusMainmenu = Max_Missions + 1;
         if (CurrentMission >= MaxPlusMainmenu)
         {
-			CurrentMission = MaxPlusMainmenu;
+			CurrentMission = Max_Missions;
 			ReachedLastMission = true;
 			
         }

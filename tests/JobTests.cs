@@ -105,10 +105,11 @@ public class JobTests
         Gsl.CurrentMission = 20;
         Gsl.LoadNextMission();
         Engine.Run(0.1f);
-        Assert.NotEqual(0, Application.loadedLevel);
+        Assert.Equal((0, 20, 20), (Application.loadedLevel, Gsl.MissionId(), Gsl.UnlockedMission));
+        Mission(3);
         Gsl.LoadNextMission();
         Engine.Run(0.1f);
-        Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal((2, 4), (Application.loadedLevel, Gsl.MissionId()));
     }
 
     [Fact]
