@@ -143,8 +143,7 @@ public  class Game_System_Logic : MonoBehaviour
 	private IEnumerator  LoadPF(string NameOfPF)
 	{
 	
-		GameObject monster;
-		monster = (GameObject) Instantiate(Resources.Load(NameOfPF));
+		Instantiate(Resources.Load(NameOfPF));
 		yield return new WaitForSeconds(2.01f);
 		AssetControl();
 	}

@@ -45,8 +45,6 @@ namespace Dragon.Code
         {
             if(ActivateCollisions)
             {
-                int length = hit.contacts.Length;
-
                 for (int i = 0; i < hit.contacts.Length; i++)
                 {
                     if (hit.contacts[i].thisCollider.tag == "Plane")
@@ -89,7 +87,7 @@ namespace Dragon.Code
         {
             // The plane stays in place for RestartMissionDelay seconds before the final explosion.
             yield return new WaitForSeconds(RestartMissionDelay);
-            GameObject Obj = (GameObject)Instantiate(FinalExplosion, transform.position, transform.rotation);
+            Instantiate(FinalExplosion, transform.position, transform.rotation);
 
             Input_Manager.IM.PlaneExploded();
             AudioController.Play("Explosion_Plane");
