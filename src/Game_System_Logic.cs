@@ -304,7 +304,7 @@ public  class Game_System_Logic : MonoBehaviour
 		else
 		{
 			UnlockedMission = 1;
-			PlayerPrefs.SetInt("UnlockedMission",1);	
+			PlayerPrefs.SetInt("UnlockedMission",UnlockedMission);	
 		}
         // This unlocks everything in memory only, but a later Save will store Max_Missions.
         if(UnlockAllMissions)
